@@ -1,0 +1,9 @@
+namespace Laircraft
+{
+	public enum AnimalTypes
+	{
+		Deer,
+		Boar,
+		Rabbit
+	}
+}

@@ -1,0 +1,9 @@
+namespace Laircraft
+{
+	public enum SoundEffectType
+	{
+		Footstep,
+		Hit,
+		Death
+	}
+}
