@@ -84,7 +84,7 @@ namespace Laircraft
 			{
 				// The prefab index is the enum value, so animalPrefabs must follow AnimalTypes
 				// order.
-				temp = GameObject.Instantiate(animalPrefabs[(int)animal].gameObject) as GameObject;
+				temp = GameObject.Instantiate(animalPrefabs[(int)animal].gameObject);
 				// add the animal to the herd
 				herd.AddNewMember(temp.GetComponent<Animal>());
 				temp.transform.SetParent(chunk.transform);
