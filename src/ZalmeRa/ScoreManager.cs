@@ -24,9 +24,9 @@ namespace ZalmeRa
         {
             if (animatedScore < score)
             {
-                // Steps at least one point per call, or a tenth of the remaining gap at that rate,
-                // so large gaps close fast and small ones finish. It never overshoots past score
-                // only by under one point.
+                // Steps at least one point per call, or the remaining gap times the frame time,
+                // so large gaps close fast and small ones finish. It can overshoot score by under
+                // one point.
                 animatedScore += Mathf.Max(1f, (score - animatedScore) * Time.smoothDeltaTime);
             }
         }
